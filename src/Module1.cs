@@ -1,0 +1,1042 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Runtime.ConstrainedExecution;
+using Microsoft.VisualC;
+using System.Security;
+using System.Runtime.InteropServices.ComTypes;
+using g;
+using System.Threading;
+
+internal partial class Module1
+{
+    [FixedAddressValueType]
+    internal static Progress dk;
+    [FixedAddressValueType]
+    internal static int dm;
+    [FixedAddressValueType]
+    internal static Progress dn;
+    [FixedAddressValueType]
+    internal static int dt;
+    [FixedAddressValueType]
+    internal static Progress du;
+    [FixedAddressValueType]
+    internal static bool dw;
+    [FixedAddressValueType]
+    internal static Progress dx;
+    [FixedAddressValueType]
+    internal static unsafe delegate*<void>* __onexitend_app_domain;
+    [FixedAddressValueType]
+    internal static unsafe void* ek;
+    [FixedAddressValueType]
+    internal static int el;
+    [FixedAddressValueType]
+    internal static uint __exit_list_size_app_domain;
+    [FixedAddressValueType]
+    internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+
+    [DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    [SuppressUnmanagedCodeSecurity]
+    public unsafe static extern void* DecodePointer(void* _Ptr);
+
+    [DllImport("KERNEL32.dll", EntryPoint = "EncodePointer")]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    [SuppressUnmanagedCodeSecurity]
+    public unsafe static extern void* EncodePointer(void* _Ptr);
+
+    [DllImport("WINMM.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static unsafe int PlaySoundW(char* p0, HINSTANCE__* p1, uint p2);
+
+    [DllImport("ucrtbase.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static unsafe long _time64(long* p0);
+
+    [DllImport("ucrtbase.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static unsafe int fopen_s(_iobuf** p0, sbyte* p1, sbyte* p2);
+
+    [DllImport("ucrtbase.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static int rand();
+
+    [DllImport("ucrtbase.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static unsafe int fclose(_iobuf* p0);
+
+    [DllImport("ucrtbase.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static void srand(uint p0);
+
+    [DllImport("ucrtbase.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static int clock();
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static unsafe void* _getFiberPtrId();
+
+    [DllImport("ucrtbase.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static void _cexit();
+
+    [DllImport("KERNEL32.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static void Sleep(uint p0);
+
+    [DllImport("ucrtbase.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static void abort();
+
+    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static void __security_init_cookie();
+
+    [DllImport("vcruntime140.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
+    [SuppressUnmanagedCodeSecurity]
+    internal extern static unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
+
+    internal static unsafe long en(long* _Time)
+    {
+        return _time64(_Time);
+    }
+
+    internal static int eo(int a, int b)
+    {
+        return (a > b) ? a : b;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool ep(XiangqiCpp.Play* a)
+    {
+        // A record counts as empty when both its first two bytes are zero.
+        return *(byte*)a == 0 && (*((byte*)a + 1) == 0);
+    }
+
+    internal static unsafe XiangqiCpp.Play* eq(XiangqiCpp.Play* a)
+    {
+        return a;
+    }
+
+    /// <summary>
+    /// Resets a record to the empty state and stores -9999999 as its value, so any real value
+    /// compares higher; i is not used.
+    /// </summary>
+    internal static unsafe XiangqiCpp.Play* eq(XiangqiCpp.Play* a, int i)
+    {
+        *((sbyte*)a + 5) = 0;
+        *((sbyte*)a + 3) = 0;
+        *((sbyte*)a + 2) = 0;
+        *((sbyte*)a + 1) = 0;
+        *(sbyte*)a = 0;
+        *((sbyte*)a + 4) = 0;
+        *(int*)((byte*)a + 8) = -9999999;
+        return a;
+    }
+
+    /// <summary>
+    /// Record layout: byte 0 f, byte 1 t, byte 2 k, byte 3 c, byte 4 p, byte 5 K, int at byte 8 v.
+    /// </summary>
+    internal static unsafe XiangqiCpp.Play* eq(XiangqiCpp.Play* a, int f, int t, byte k, byte c, int K, [MarshalAs(UnmanagedType.U1)] bool p, int v)
+    {
+        *(sbyte*)a = (sbyte)f;
+        *((sbyte*)a + 1) = (sbyte)t;
+        *((byte*)a + 2) = k;
+        *((byte*)a + 3) = c;
+        *((sbyte*)a + 5) = (sbyte)K;
+        *(bool*)((byte*)a + 4) = p;
+        *(int*)((byte*)a + 8) = v;
+        return a;
+    }
+
+    internal static unsafe int er(XiangqiCpp.Play* b, XiangqiCpp.Play* a)
+    {
+        // Equality looks at bytes 0, 1, 2 and 4 only; byte 3, byte 5 and the value never affect
+        // it.
+        return (*(byte*)a == *(byte*)b && *((byte*)a + 1) == *((byte*)b + 1) && *((byte*)a + 2) == *((byte*)b + 2) && *((byte*)a + 4) == *((byte*)b + 4)) ? 1 : 0;
+    }
+
+    internal static unsafe int es(XiangqiCpp.Position* a, int pos, int dir)
+    {
+        // If the very next square is occupied it is returned at once; otherwise the scan keeps
+        // stepping by dir until it reaches a nonzero square, so the board must have a nonzero
+        // square on every ray or this never stops.
+        var n = dir + pos;
+        if (*(n + (byte*)a) != 0) return n;
+        do pos = dir + pos;
+        while (*(pos + (byte*)a) == 0);
+        return pos;
+    }
+
+    /// <summary>
+    /// Slide-and-jump generator along one direction: records every quiet move across the empty run,
+    /// then hops the first piece met and may capture the next one beyond it.
+    /// </summary>
+    internal static unsafe int fb(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int dir, int pin, int cPin, int sPin, bool promote)
+    {
+        if ((pin == 0 && cPin == 0 && sPin == 0) || pin == dir || pin == -dir || cPin == dir || cPin == -dir || sPin == dir || sPin == -dir)
+        {
+            int n = dir;
+            // Only squares holding a piece of the side in SorE generate moves here.
+            if ((*((byte*)a + from) & SorE) != 0)
+            {
+                if (*(from + dir + (byte*)a) == 0)
+                {
+                    n = dir;
+                    do
+                    {
+                        playNum = fa(a, SorE, playNum, playTop, from, n, false);
+                        n += dir;
+                    }
+                    while (*(from + n + (byte*)a) == 0);
+                }
+                // After the loop n points at the first occupied square, the screen; this step
+                // moves past it so the search for a target starts beyond. If the adjacent square
+                // was occupied, n is still dir and the screen is that square.
+                n += dir;
+                if (*(n + from + (byte*)a) == 0) { do n += dir; while (*(from + n + (byte*)a) == 0); }
+                var n2 = *(n + from + (byte*)a);
+                // A target must be nonzero, lack the SorE bit and lack the 0x40 bit. With only a
+                // cPin set, the capture is allowed only when cPin equals -dir; any pin value
+                // blocks it.
+                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0 && n2 != 0)
+                    if (pin == 0 && cPin == 0 && sPin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
+                    else if (cPin == -dir && pin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
+            }
+        }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Same ray walk as fb, but no quiet moves are recorded: only the capture beyond the screen can
+    /// be produced.
+    /// </summary>
+    internal static unsafe int fc(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int dir, int pin, int cPin, int sPin, bool promote)
+    {
+        if ((pin == 0 && cPin == 0 && sPin == 0) || pin == dir || pin == -dir || cPin == dir || cPin == -dir || sPin == dir || sPin == -dir)
+        {
+            int n = dir;
+            if ((*((byte*)a + from) & SorE) != 0)
+            {
+                if (*(from + dir + (byte*)a) == 0)
+                {
+                    n = dir;
+                    do n += dir; while (*(from + n + (byte*)a) == 0);
+                }
+                n += dir;
+                if (*(n + from + (byte*)a) == 0) { do n += dir; while (*(from + n + (byte*)a) == 0); }
+                var n2 = *(n + from + (byte*)a);
+                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0 && n2 != 0)
+                    if (pin == 0 && cPin == 0 && sPin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
+                    else if (cPin == -dir && pin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
+            }
+        }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Single-step generator for one offset, with the same pin filter as the sliders.
+    /// </summary>
+    internal static unsafe int fe(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int diff, int pin, int cPin, int sPin, bool promote)
+    {
+        if ((pin == 0 && cPin == 0 && sPin == 0) || pin == diff || pin == -diff || cPin == diff || cPin == -diff || sPin == diff || sPin == -diff)
+        {
+            int n = from + diff;
+            // Rows are 16 squares wide, so dividing by 16 gives the target's row.
+            var n2 = n / 16;
+            var n3 = *(n + (byte*)a);
+            if ((n3 & SorE) == 0 && (n3 & 0x40) == 0)
+                if (cPin != 0)
+                {
+                    if (n3 == 0)
+                    {
+                        byte f2 = *(from + (byte*)a);
+                        // A piece byte of 17 reaching row 6, or 33 reaching row 7, is recorded
+                        // with the flag true; every other step is recorded with it false, so each
+                        // step yields exactly one record.
+                        if (f2 == 17 && n2 == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                        else if (f2 == 33 && n2 == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                        else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+                    }
+                }
+                else
+                {
+                    byte f = *(from + (byte*)a);
+                    if (f == 17 && n2 == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                    else if (f == 33 && n2 == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                    else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+                }
+        }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Plain single step: same pin filter, and with cPin set the target must be empty.
+    /// </summary>
+    internal static unsafe int ff(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int diff, int pin, int cPin, int sPin, bool promote)
+    {
+        if ((pin == 0 && cPin == 0 && sPin == 0) || pin == diff || pin == -diff || cPin == diff || cPin == -diff || sPin == diff || sPin == -diff)
+        {
+            var n2 = *(from + diff + (byte*)a);
+            if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+                if (cPin != 0)
+                {
+                    if (n2 == 0) playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+                }
+                else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+        }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Leaping moves with a blocking square: -14 and 18 need from+1 empty, 33 and 31 need from+16
+    /// empty, 14 and -18 need from-1 empty, -33 and -31 need from-16 empty. Any pin at all
+    /// suppresses every such move.
+    /// </summary>
+    internal static unsafe int fi(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int diff, int pin, int cPin, int sPin, bool promote)
+    {
+        if (pin == 0 && cPin == 0 && sPin == 0)
+        {
+            var n2 = *(from + diff + (byte*)a);
+            if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+            {
+                if (*(from + 1 + (byte*)a) == 0)
+                    if (diff == -14) playNum = fa(a, SorE, playNum, playTop, from, -14, false);
+                    else if (diff == 18) playNum = fa(a, SorE, playNum, playTop, from, 18, false);
+                if (*(from + 16 + (byte*)a) == 0)
+                    if (diff == 33) playNum = fa(a, SorE, playNum, playTop, from, 33, false);
+                    else if (diff == 31) playNum = fa(a, SorE, playNum, playTop, from, 31, false);
+                if (*(from - 1 + (byte*)a) == 0)
+                    if (diff == 14) playNum = fa(a, SorE, playNum, playTop, from, 14, false);
+                    else if (diff == -18) playNum = fa(a, SorE, playNum, playTop, from, -18, false);
+                if (*(from - 16 + (byte*)a) == 0)
+                    if (diff == -33) playNum = fa(a, SorE, playNum, playTop, from, -33, false);
+                    else if (diff == -31) playNum = fa(a, SorE, playNum, playTop, from, -31, false);
+            }
+        }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Adds the step only when it lands exactly on to, so a caller can ask whether one given move
+    /// is generated.
+    /// </summary>
+    internal static unsafe int fr(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int to, int diff)
+    {
+        if (from + diff == to)
+            playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+        return playNum;
+    }
+
+    /// <summary>
+    /// Targeted form of fb: quiet moves are recorded only for the square equal to to. The jump
+    /// capture after the screen is not checked against to, and with only cPin set it needs cPin
+    /// equal to dir, not -dir as in fb.
+    /// </summary>
+    internal static unsafe int fs(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int to, int dir, int pin, int cPin, int sPin, bool promote)
+    {
+        if ((pin == 0 && cPin == 0 && sPin == 0) || pin == dir || pin == -dir || cPin == dir || cPin == -dir || sPin == dir || sPin == -dir)
+        {
+            int n = dir;
+            if ((*((byte*)a + from) & SorE) != 0)
+            {
+                if (*(from + dir + (byte*)a) == 0)
+                {
+                    n = dir;
+                    do
+                    {
+                        if (n + from == to)
+                            playNum = fa(a, SorE, playNum, playTop, from, n, false);
+                        n += dir;
+                    }
+                    while (*(from + n + (byte*)a) == 0);
+                }
+                n += dir;
+                if (*(n + from + (byte*)a) == 0) { do n += dir; while (*(from + n + (byte*)a) == 0); }
+                var n2 = *(n + from + (byte*)a);
+                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0 && n2 != 0)
+                    if (pin == 0 && cPin == 0 && sPin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
+                    else if (cPin == dir && pin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
+            }
+        }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Targeted form of fe. Here the record with the flag false is always added, also after a
+    /// flagged record was added, so a qualifying step yields two records.
+    /// </summary>
+    internal static unsafe int fu(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int to, int diff, int pin, int cPin, int sPin, bool promote)
+    {
+        if ((pin == 0 && cPin == 0 && sPin == 0) || pin == diff || pin == -diff || cPin == diff || cPin == -diff || sPin == diff || sPin == -diff)
+        {
+            if (from + diff == to)
+            {
+                var n2 = to / 16;
+                var n3 = *(to + (byte*)a);
+                if ((n3 & SorE) == 0 && (n3 & 0x40) == 0)
+                    if (cPin != 0)
+                    {
+                        if (n3 == 0)
+                        {
+                            byte f2 = *(from + (byte*)a);
+                            if (f2 == 17 && n2 == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                            else if (f2 == 33 && n2 == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                            playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+                        }
+                    }
+                    else
+                    {
+                        byte f = *(from + (byte*)a);
+                        if (f == 17 && n2 == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                        else if (f == 33 && n2 == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                        playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+                    }
+            }
+        }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Targeted form of ff: only the step that lands on to is considered.
+    /// </summary>
+    internal static unsafe int fv(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int to, int diff, int pin, int cPin, int sPin, bool promote)
+    {
+        if ((pin == 0 && cPin == 0 && sPin == 0) || pin == diff || pin == -diff || cPin == diff || cPin == -diff || sPin == diff || sPin == -diff)
+            if (from + diff == to)
+            {
+                var n2 = *(to + (byte*)a);
+                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+                    if (cPin != 0)
+                    {
+                        if (n2 == 0) playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+                    }
+                    else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+            }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Targeted form of fi; every branch also rechecks that from plus the offset equals to.
+    /// </summary>
+    internal static unsafe int fx(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int to, int diff, int pin, int cPin, int sPin, bool promote)
+    {
+        if (pin == 0 && cPin == 0 && sPin == 0 && from + diff == to)
+        {
+            var n2 = *(to + (byte*)a);
+            if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+            {
+                if (*(from + 1 + (byte*)a) == 0)
+                    if (diff == -14) playNum = (from - 14 == to) ? fa(a, SorE, playNum, playTop, from, -14, false) : playNum;
+                    else if (diff == 18) playNum = (from + 18 == to) ? fa(a, SorE, playNum, playTop, from, 18, false) : playNum;
+                if (*(from + 16 + (byte*)a) == 0)
+                    if (diff == 33) playNum = (from + 33 == to) ? fa(a, SorE, playNum, playTop, from, 33, false) : playNum;
+                    else if (diff == 31) playNum = (from + 31 == to) ? fa(a, SorE, playNum, playTop, from, 31, false) : playNum;
+                if (*(from - 1 + (byte*)a) == 0)
+                    if (diff == 14) playNum = (from + 14 == to) ? fa(a, SorE, playNum, playTop, from, 14, false) : playNum;
+                    else if (diff == -18) playNum = (from - 18 == to) ? fa(a, SorE, playNum, playTop, from, -18, false) : playNum;
+                if (*(from - 16 + (byte*)a) == 0)
+                    if (diff == -33) playNum = (from - 33 == to) ? fa(a, SorE, playNum, playTop, from, -33, false) : playNum;
+                    else if (diff == -31) playNum = (from - 31 == to) ? fa(a, SorE, playNum, playTop, from, -31, false) : playNum;
+            }
+        }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Larger of the row and column distances on a 16-wide grid. Example: 52 and 87 sit in rows 3
+    /// and 5 and columns 4 and 7, giving max(2, 3) = 3.
+    /// </summary>
+    internal static int ga(int kingPos, int pos)
+    {
+        var a = Math.Abs(kingPos % 16 - pos % 16);
+        return Math.Max(Math.Abs(kingPos / 16 - pos / 16), a);
+    }
+
+    /// <summary>
+    /// Adds 2 to the power (11 - distance) to the int at byte 8716 for side 16, and subtracts it
+    /// for the other side, using the king position stored at 8712 or 8708, but only when the int at
+    /// index 128+pos or 384+pos is zero. A distance of 3 gives 256; above 11 the power drops below
+    /// 1 and the cast makes it 0.
+    /// </summary>
+    internal static unsafe void gd(XiangqiCpp.Position* a, int SorE, int pos)
+    {
+        if (SorE == 16)
+        {
+            if (*((int*)a + 128 + pos) == 0)
+                *(int*)((byte*)a + 8716) += (int)Math.Pow(2, 11 - ga(*(int*)((byte*)a + 8712), pos));
+        }
+        else if (*((int*)a + 384 + pos) == 0)
+            *(int*)((byte*)a + 8716) -= (int)Math.Pow(2, 11 - ga(*(int*)((byte*)a + 8708), pos));
+    }
+
+    /// <summary>
+    /// Exact inverse of gd under the same conditions, so a gd followed by ge on an unchanged
+    /// position restores the total.
+    /// </summary>
+    internal static unsafe void ge(XiangqiCpp.Position* a, int SorE, int pos)
+    {
+        if (SorE == 16)
+        {
+            if (*((int*)a + 128 + pos) == 0)
+                *(int*)((byte*)a + 8716) -= (int)Math.Pow(2, 11 - ga(*(int*)((byte*)a + 8712), pos));
+        }
+        else if (*((int*)a + 384 + pos) == 0)
+            *(int*)((byte*)a + 8716) += (int)Math.Pow(2, 11 - ga(*(int*)((byte*)a + 8708), pos));
+    }
+
+    internal static unsafe ulong gk(XiangqiCpp.Standard* a, ulong A_0)
+    {
+        return A_0 & 0x3FFF;
+    }
+
+    /// <summary>
+    /// Addition binds tighter than &amp;, so this is the next slot with wraparound: 16383 gives 0.
+    /// Both helpers keep results in 0..16383.
+    /// </summary>
+    internal static unsafe ulong gl(XiangqiCpp.Standard* a, ulong A_0)
+    {
+        return A_0 + 1 & 0x3FFF;
+    }
+
+    internal static unsafe int gs(XiangqiCpp.Think* a, int SorE, XiangqiCpp.Position* p)
+    {
+        // Returns the stored total as seen by the side to move: as is for 16, negated otherwise.
+        return SorE == 16 ? *(int*)((byte*)p + 8716) : -*(int*)((byte*)p + 8716);
+    }
+
+    internal static unsafe XiangqiCpp.BUCKET* ha(XiangqiCpp.BUCKET* a)
+    {
+        return a;
+    }
+
+    internal static unsafe XiangqiCpp.data* hb(XiangqiCpp.data* a)
+    {
+        return a;
+    }
+
+    internal static unsafe XiangqiCpp.HashEntry* hc(XiangqiCpp.HashEntry* a)
+    {
+        return a;
+    }
+
+    internal static unsafe XiangqiCpp.Think* hf(XiangqiCpp.Think* a)
+    {
+        return a;
+    }
+
+    /// <summary>
+    /// Windows Forms needs the single-threaded apartment on the thread that runs the message loop.
+    /// </summary>
+    [STAThread]
+    internal static int main()
+    {
+        System.Windows.Forms.Application.Run(new XiangqiCpp.MyForm());
+        return 0;
+    }
+
+    internal static void hh(Exception innerException, Exception nestedException)
+    {
+        throw new ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+    }
+
+    internal static void hi(string errorMessage)
+    {
+        throw new ModuleLoadException(errorMessage);
+    }
+
+    internal static void hi(string errorMessage, Exception innerException)
+    {
+        throw new ModuleLoadException(errorMessage, innerException);
+    }
+
+    internal static void hj(EventHandler handler)
+    {
+        ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe Guid hk(_GUID* guid)
+    {
+        // Builds the Guid field by field from the native layout: a 4-byte value, two 2-byte
+        // values, then eight single bytes.
+        return new Guid((uint)(*(int*)guid), *(ushort*)((byte*)guid + 4), *(ushort*)((byte*)guid + 6), *((byte*)guid + 8), *((byte*)guid + 9), *((byte*)guid + 10), *((byte*)guid + 11), *((byte*)guid + 12), *((byte*)guid + 13), *((byte*)guid + 14), *((byte*)guid + 15));
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool __scrt_is_safe_for_managed_code()
+    {
+        return __scrt_native_dllmain_reason > 1U;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe int hn(void* cookie)
+    {
+        GC.KeepAlive(int.MaxValue);
+        return 0;
+    }
+
+    [SecuritySafeCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool hq()
+    {
+        return ho() && !dr || hp() && !dy && (int)__scrt_current_native_startup_state == 0;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool hr()
+    {
+        return dp;
+    }
+
+    internal static void ht()
+    {
+        dt = 0;
+    }
+
+    internal static void hu()
+    {
+        dm = 0;
+    }
+
+    internal static void hv()
+    {
+        dw = false;
+    }
+
+    internal static void hw()
+    {
+        dx = 0;
+    }
+
+    internal static void hx()
+    {
+        du = 0;
+    }
+
+    internal static void hy()
+    {
+        dk = 0;
+    }
+
+    internal static void hz()
+    {
+        dn = 0;
+    }
+
+    [SecuritySafeCritical]
+    internal unsafe static void ib(LanguageSupport* a)
+    {
+        iu((ar*)a, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        hs();
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static void ih(LanguageSupport* a)
+    {
+        iu((ar*)a, "The C++ module failed to load during registration for the unload events.\n");
+        hj(im);
+    }
+
+    [SecurityCritical]
+    internal static void ij()
+    {
+        _app_exit_callback();
+    }
+
+    [SecurityCritical]
+    internal unsafe static int ik(void* cookie)
+    {
+        _exit_callback();
+        dr = false;
+        if (dv)
+        {
+            _cexit();
+            __scrt_current_native_startup_state = (__scrt_native_startup_state)0;
+            dv = false;
+        }
+        dy = false;
+        return 0;
+    }
+
+    [SecurityCritical]
+    [PrePrepareMethod]
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    internal static void im(object A_0, EventArgs A_1)
+    {
+        // The exchange on dm lets only the first caller run the exit callbacks; the one whose
+        // decrement brings ds to zero also runs il.
+        if (dt != 0 && Interlocked.Exchange(ref dm, 1) == 0)
+        {
+            int num = (Interlocked.Decrement(ref ds) == 0) ? 1 : 0;
+            ij();
+            if (num != 0)
+            {
+                il();
+            }
+        }
+    }
+
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal unsafe static void io(LanguageSupport* a, Exception innerException)
+    {
+        try
+        {
+            bool num = Interlocked.Decrement(ref ds) == 0;
+            ij();
+            if (num)
+            {
+                il();
+            }
+        }
+        catch (Exception nestedException)
+        {
+            hh(innerException, nestedException);
+        }
+        catch
+        {
+            hh(innerException, null);
+        }
+    }
+
+    [SecurityCritical]
+    internal unsafe static LanguageSupport* ip(LanguageSupport* a)
+    {
+        iw((ar*)a);
+        return a;
+    }
+
+    [SecurityCritical]
+    internal unsafe static void iq(LanguageSupport* a)
+    {
+        iv((ar*)a);
+    }
+
+    [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal unsafe static void ir(LanguageSupport* a)
+    {
+        // The increment sits in a finally block so ds and flag change together even if the thread
+        // is interrupted; the catch blocks undo the count only when flag shows it happened.
+        bool flag = false;
+        RuntimeHelpers.PrepareConstrainedRegions();
+        try
+        {
+            iu((ar*)a, "The C++ module failed to load.\n");
+            RuntimeHelpers.PrepareConstrainedRegions();
+            try { }
+            finally
+            {
+                Interlocked.Increment(ref ds);
+                flag = true;
+            }
+            ii(a);
+        }
+        catch (Exception innerException)
+        {
+            if (flag)
+            {
+                io(a, innerException);
+            }
+            hi(it((ar*)a), innerException);
+        }
+        catch
+        {
+            if (flag)
+            {
+                io(a, null);
+            }
+            hi(it((ar*)a), null);
+        }
+    }
+
+    [SecuritySafeCritical]
+    internal unsafe static string it(ar* a)
+    {
+        // The first 4 bytes hold a GCHandle stored as a 32-bit int; it, iu and iv all read that
+        // slot, and iv zeroes it after freeing.
+        IntPtr intPtr = new IntPtr(*(int*)a);
+        GCHandle gCHandle = (GCHandle)intPtr;
+        return (string)gCHandle.Target;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static ar* iu(ar* a, string t)
+    {
+        IntPtr intPtr = new IntPtr(*(int*)a);
+        GCHandle gCHandle = (GCHandle)intPtr;
+        gCHandle.Target = t;
+        return a;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static void iv(ar* a)
+    {
+        IntPtr intPtr = new IntPtr(*(int*)a);
+        GCHandle gCHandle = (GCHandle)intPtr;
+        gCHandle.Free();
+        *(int*)a = 0;
+    }
+
+    [DebuggerStepThrough]
+    [SecuritySafeCritical]
+    internal unsafe static ar* iw(ar* a)
+    {
+        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
+        *(int*)a = (int)intPtr.ToPointer();
+        return a;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static ValueType ix()
+    {
+        if (ek != null)
+        {
+            IntPtr intPtr = new IntPtr(ek);
+            return (ValueType)GCHandle.FromIntPtr(intPtr);
+        }
+        return null;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static void iy(object value)
+    {
+        ek = null;
+        iz(value);
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool jc()
+    {
+        return ja() != null;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal static void jd()
+    {
+        // Reference count on the lock object: the first call creates it, and je releases it when
+        // the count returns to zero.
+        if (!jc())
+        {
+            iy(new object());
+            el = 0;
+        }
+        el++;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static void je()
+    {
+        el--;
+        if (el == 0)
+        {
+            jb();
+        }
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static void jf()
+    {
+        Monitor.Enter(ja());
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal unsafe static void jg()
+    {
+        Monitor.Exit(ja());
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool jh()
+    {
+        bool result = false;
+        // Enters the lock only if the object exists and reports whether it did, so the matching ji
+        // call is skipped otherwise.
+        if (jc())
+        {
+            jf();
+            result = true;
+        }
+        return result;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool ji()
+    {
+        bool result = false;
+        if (jc())
+        {
+            jg();
+            result = true;
+        }
+        return result;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool jj()
+    {
+        jd();
+        return jc();
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static void jk()
+    {
+        je();
+    }
+
+    /// <summary>
+    /// Appends func to an exit list whose begin and end pointers are stored encoded, so they are
+    /// decoded before use and encoded again after. Returns -1 for a null func, when no lock object
+    /// exists, or when memory runs out; 0 once the entry is stored.
+    /// </summary>
+    [SecurityCritical]
+    internal unsafe static int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
+    {
+        delegate*<void> registered = null;
+        if (func == null)
+        {
+            return -1;
+        }
+        if (jh())
+        {
+            try
+            {
+                try
+                {
+                    delegate*<void>* ptr = (delegate*<void>*)DecodePointer((void*)(*__ponexitbegin_e));
+                    delegate*<void>* ptr2 = (delegate*<void>*)DecodePointer((void*)(*__ponexitend_e));
+                    var num = (int)((byte*)ptr2 - (byte*)ptr);
+                    // Entries are 4 bytes, so the list is full when the used byte count divided by
+                    // 4 reaches size - 1; only then does it grow.
+                    if ((uint)(*(int*)__pexit_list_size) - 1U < (uint)num >> 2)
+                    {
+                        try
+                        {
+                            // Growth adds up to 2048 bytes: a size of 32 entries grows from 128 to
+                            // 256 bytes, and the entry count rises by min(size, 512).
+                            uint num2 = (uint)((*(int*)__pexit_list_size) << 2);
+                            uint num3 = ((num2 < 2048U) ? num2 : 2048U);
+                            IntPtr hglobal = new IntPtr((int)(num2 + num3));
+                            IntPtr ptr3 = new IntPtr(ptr);
+                            IntPtr intPtr2 = Marshal.ReAllocHGlobal(ptr3, hglobal);
+                            ptr2 = (delegate*<void>*)((byte*)intPtr2.ToPointer() + num);
+                            ptr = (delegate*<void>*)intPtr2.ToPointer();
+                            uint num4 = (uint)(*(int*)__pexit_list_size);
+                            uint num5 = ((num4 < 512U) ? num4 : 512U);
+                            *(int*)__pexit_list_size = (int)(num4 + num5);
+                        }
+                        catch (OutOfMemoryException)
+                        {
+                            IntPtr hglobal2 = new IntPtr((*(int*)__pexit_list_size << 2) + 8);
+                            IntPtr ptr4 = new IntPtr(ptr);
+                            IntPtr intPtr4 = Marshal.ReAllocHGlobal(ptr4, hglobal2);
+                            ptr2 = (delegate*<void>*)((byte*)intPtr4.ToPointer() + ((byte*)ptr2 - (byte*)ptr));
+                            ptr = (delegate*<void>*)intPtr4.ToPointer();
+                            *(int*)__pexit_list_size += 4;
+                        }
+                    }
+                    *ptr2 = func;
+                    ptr2++;
+                    registered = func;
+                    (*__ponexitbegin_e) = (delegate*<void>*)EncodePointer((void*)ptr);
+                    (*__ponexitend_e) = (delegate*<void>*)EncodePointer((void*)ptr2);
+                }
+                catch (OutOfMemoryException)
+                {
+                }
+            }
+            finally
+            {
+                // The lock taken by jh is always released, also when reallocation throws.
+                ji();
+            }
+            if (registered != null)
+            {
+                return 0;
+            }
+        }
+        return -1;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static int _initatexit_m()
+    {
+        int num = 0;
+        if (jj())
+        {
+            // 128 bytes hold the 32 four-byte entries recorded as the starting size.
+            IntPtr hglobal = Marshal.AllocHGlobal(128);
+            ei = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
+            em = ei;
+            ej = 32U;
+            num = 1;
+        }
+        return num;
+    }
+
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static int _initatexit_app_domain()
+    {
+        if (jj())
+        {
+            IntPtr hglobal = Marshal.AllocHGlobal(128);
+            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
+            __onexitend_app_domain = __onexitbegin_app_domain;
+            __exit_list_size_app_domain = 32U;
+        }
+        return 1;
+    }
+
+    [DebuggerStepThrough]
+    internal static ModuleHandle jl()
+    {
+        return typeof(g.ThisModule).Module.ModuleHandle;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal unsafe static delegate*<void*> jm(delegate*<void*> methodToken)
+    {
+        IntPtr functionPointer = jl().ResolveMethodHandle((int)(void*)methodToken).GetFunctionPointer();
+        return (delegate*<void*>)functionPointer.ToPointer();
+    }
+}
