@@ -8,6 +8,7 @@ using System.Security;
 using System.Runtime.InteropServices.ComTypes;
 using g;
 using System.Threading;
+using CrtImplementationDetails;
 
 internal partial class Module1
 {
@@ -35,6 +36,26 @@ internal partial class Module1
     internal static uint __exit_list_size_app_domain;
     [FixedAddressValueType]
     internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+    [FixedAddressValueType]
+    internal static int ds;
+    [FixedAddressValueType]
+    internal static bool dr;
+    [FixedAddressValueType]
+    internal static bool dy;
+    [FixedAddressValueType]
+    internal static bool dp;
+    [FixedAddressValueType]
+    internal static bool dv;
+    [FixedAddressValueType]
+    internal static unsafe delegate*<void>* ei;
+    [FixedAddressValueType]
+    internal static unsafe delegate*<void>* em;
+    [FixedAddressValueType]
+    internal static uint ej;
+    [FixedAddressValueType]
+    internal static __scrt_native_startup_state __scrt_current_native_startup_state;
+    [FixedAddressValueType]
+    internal static uint __scrt_native_dllmain_reason;
 
     [DllImport("KERNEL32.dll", EntryPoint = "DecodePointer")]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
@@ -181,6 +202,18 @@ internal partial class Module1
         do pos = dir + pos;
         while (*(pos + (byte*)a) == 0);
         return pos;
+    }
+
+    /// <summary>
+    /// Records the step from from to from + diff as entry playNum of playTop, with K the byte that
+    /// will stand on the target (the promote bit 8 added when promote is set), and returns the
+    /// next free index.
+    /// </summary>
+    internal static unsafe int fa(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int diff, bool promote)
+    {
+        byte k = *(from + (byte*)a);
+        eq(playTop + playNum, from, from + diff, k, *(from + diff + (byte*)a), promote ? k | 8 : k, promote, 0);
+        return playNum + 1;
     }
 
     /// <summary>
@@ -550,6 +583,15 @@ internal partial class Module1
         return 0;
     }
 
+    /// <summary>
+    /// The entry point C# looks for; it starts the game through main.
+    /// </summary>
+    [STAThread]
+    internal static int Main()
+    {
+        return main();
+    }
+
     internal static void hh(Exception innerException, Exception nestedException)
     {
         throw new ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
@@ -591,6 +633,24 @@ internal partial class Module1
         return 0;
     }
 
+    /// <summary>
+    /// Whether this code runs in the process's default AppDomain.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool ho()
+    {
+        return AppDomain.CurrentDomain.IsDefaultAppDomain();
+    }
+
+    /// <summary>
+    /// Whether this code runs in an AppDomain other than the default one.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool hp()
+    {
+        return !ho();
+    }
+
     [SecuritySafeCritical]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool hq()
@@ -602,6 +662,14 @@ internal partial class Module1
     internal static bool hr()
     {
         return dp;
+    }
+
+    /// <summary>
+    /// Marks the default AppDomain's start-up as done.
+    /// </summary>
+    internal static void hs()
+    {
+        dr = true;
     }
 
     internal static void ht()
@@ -654,6 +722,20 @@ internal partial class Module1
         hj(im);
     }
 
+    /// <summary>
+    /// The start-up steps: the default domain's in the default domain, then the registration for
+    /// unload; dt and dp record that start-up has run.
+    /// </summary>
+    [SecurityCritical]
+    internal unsafe static void ii(LanguageSupport* a)
+    {
+        if (ho())
+            ib(a);
+        ih(a);
+        dt = 1;
+        dp = true;
+    }
+
     [SecurityCritical]
     internal static void ij()
     {
@@ -673,6 +755,15 @@ internal partial class Module1
         }
         dy = false;
         return 0;
+    }
+
+    /// <summary>
+    /// Runs ik, the process's exit steps.
+    /// </summary>
+    [SecurityCritical]
+    internal unsafe static void il()
+    {
+        ik(null);
     }
 
     [SecurityCritical]
@@ -826,6 +917,37 @@ internal partial class Module1
     {
         ek = null;
         iz(value);
+    }
+
+    /// <summary>
+    /// Stores a GCHandle of value in ek.
+    /// </summary>
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static void iz(object value)
+    {
+        ek = GCHandle.ToIntPtr(GCHandle.Alloc(value)).ToPointer();
+    }
+
+    /// <summary>
+    /// The object behind ek's GCHandle, or null while there is none.
+    /// </summary>
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static object ja()
+    {
+        return ek != null ? GCHandle.FromIntPtr(new IntPtr(ek)).Target : null;
+    }
+
+    /// <summary>
+    /// Frees ek's GCHandle and clears ek.
+    /// </summary>
+    [DebuggerStepThrough]
+    [SecurityCritical]
+    internal unsafe static void jb()
+    {
+        GCHandle.FromIntPtr(new IntPtr(ek)).Free();
+        ek = null;
     }
 
     [SecurityCritical]
@@ -1024,6 +1146,45 @@ internal partial class Module1
             __exit_list_size_app_domain = 32U;
         }
         return 1;
+    }
+
+    /// <summary>
+    /// Runs the AppDomain's exit list from its last entry back to its first, then frees it.
+    /// </summary>
+    [SecurityCritical]
+    internal unsafe static void _app_exit_callback()
+    {
+        _exit_list_run(__onexitbegin_app_domain, __onexitend_app_domain);
+        __onexitbegin_app_domain = null;
+        __onexitend_app_domain = null;
+    }
+
+    /// <summary>
+    /// Runs the process's exit list from its last entry back to its first, then frees it.
+    /// </summary>
+    [SecurityCritical]
+    internal unsafe static void _exit_callback()
+    {
+        _exit_list_run(ei, em);
+        ei = null;
+        em = null;
+    }
+
+    /// <summary>
+    /// Decodes an exit list's begin and end pointers, calls its entries last-in first and frees
+    /// it; a list that was never set up is left alone.
+    /// </summary>
+    [SecurityCritical]
+    internal unsafe static void _exit_list_run(delegate*<void>* __onexitbegin_e, delegate*<void>* __onexitend_e)
+    {
+        if (__onexitbegin_e == null)
+            return;
+        delegate*<void>* ptr = (delegate*<void>*)DecodePointer((void*)__onexitbegin_e);
+        delegate*<void>* ptr2 = (delegate*<void>*)DecodePointer((void*)__onexitend_e);
+        while (--ptr2 >= ptr)
+            if (*ptr2 != null)
+                (*ptr2)();
+        Marshal.FreeHGlobal(new IntPtr(ptr));
     }
 
     [DebuggerStepThrough]

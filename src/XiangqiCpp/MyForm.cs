@@ -15,30 +15,30 @@ namespace XiangqiCpp
             // Image paths are relative, so they resolve against the process working directory, and
             // a missing file makes Image.FromFile throw, aborting construction of the form. Every
             // image is loaded before InitializeComponent runs.
-            Image01 = Image.FromFile("Graphics\\01.png");
-            Image02 = Image.FromFile("Graphics\\02.png");
-            Image03 = Image.FromFile("Graphics\\03.png");
-            Image04 = Image.FromFile("Graphics\\04.png");
-            Image05 = Image.FromFile("Graphics\\05.png");
-            Image06 = Image.FromFile("Graphics\\06.png");
-            Image07 = Image.FromFile("Graphics\\07.png");
+            Image01 = Image.FromFile("Graphics/01.png");
+            Image02 = Image.FromFile("Graphics/02.png");
+            Image03 = Image.FromFile("Graphics/03.png");
+            Image04 = Image.FromFile("Graphics/04.png");
+            Image05 = Image.FromFile("Graphics/05.png");
+            Image06 = Image.FromFile("Graphics/06.png");
+            Image07 = Image.FromFile("Graphics/07.png");
 
-            Image11 = Image.FromFile("Graphics\\11.png");
-            Image12 = Image.FromFile("Graphics\\12.png");
-            Image13 = Image.FromFile("Graphics\\13.png");
-            Image14 = Image.FromFile("Graphics\\14.png");
-            Image15 = Image.FromFile("Graphics\\15.png");
-            Image16 = Image.FromFile("Graphics\\16.png");
-            Image17 = Image.FromFile("Graphics\\17.png");
+            Image11 = Image.FromFile("Graphics/11.png");
+            Image12 = Image.FromFile("Graphics/12.png");
+            Image13 = Image.FromFile("Graphics/13.png");
+            Image14 = Image.FromFile("Graphics/14.png");
+            Image15 = Image.FromFile("Graphics/15.png");
+            Image16 = Image.FromFile("Graphics/16.png");
+            Image17 = Image.FromFile("Graphics/17.png");
 
-            ImageGf = Image.FromFile("Graphics\\Gf.png");
-            ImageGt = Image.FromFile("Graphics\\Gt.png");
-            ImageRk = Image.FromFile("Graphics\\Rk.png");
-            ImageGk = Image.FromFile("Graphics\\Gk.png");
-            ImageRi = Image.FromFile("Graphics\\Ri.png");
-            ImageGi = Image.FromFile("Graphics\\Gi.png");
-            ImageRb = Image.FromFile("Graphics\\Rb.png");
-            ImageGb = Image.FromFile("Graphics\\Gb.png");
+            ImageGf = Image.FromFile("Graphics/Gf.png");
+            ImageGt = Image.FromFile("Graphics/Gt.png");
+            ImageRk = Image.FromFile("Graphics/Rk.png");
+            ImageGk = Image.FromFile("Graphics/Gk.png");
+            ImageRi = Image.FromFile("Graphics/Ri.png");
+            ImageGi = Image.FromFile("Graphics/Gi.png");
+            ImageRb = Image.FromFile("Graphics/Rb.png");
+            ImageGb = Image.FromFile("Graphics/Gb.png");
 
             // Designer setup comes after the images, so the Paint handler it wires can assume
             // every image field is already set.
@@ -96,6 +96,30 @@ namespace XiangqiCpp
 
         private int SELForENEMY;
 
+
+        private void 先手赤SToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void 後手綠GToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void 先手赤EToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void 後手綠OToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+        }
+
+        private void pictureBox1_Paint(object sender, PaintEventArgs e)
+        {
+        }
+
+        private void pictureBox1_MouseClick(object sender, MouseEventArgs e)
+        {
+        }
 
         private void 終了XToolStripMenuItem_Click(object sender, EventArgs e)
         {

@@ -1,0 +1,9 @@
+namespace g
+{
+	/// <summary>
+	/// Marker type whose Module is this assembly's module.
+	/// </summary>
+	internal class ThisModule
+	{
+	}
+}
