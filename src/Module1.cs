@@ -37,6 +37,12 @@ internal partial class Module1
     [FixedAddressValueType]
     internal static unsafe delegate*<void>* __onexitbegin_app_domain;
     [FixedAddressValueType]
+    internal static XiangqiCpp.Position dq;
+    [FixedAddressValueType]
+    internal static int dz;
+    [FixedAddressValueType]
+    internal static XiangqiCpp.Think ea;
+    [FixedAddressValueType]
     internal static int ds;
     [FixedAddressValueType]
     internal static bool dr;
@@ -283,6 +289,30 @@ internal partial class Module1
     }
 
     /// <summary>
+    /// Rook generator along one direction, with the same pin filter as fb: records every quiet move
+    /// across the empty run, then the first piece met when it is neither SorE's nor a wall.
+    /// </summary>
+    internal static unsafe int fd(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int dir, int pin, int cPin, int sPin, bool promote)
+    {
+        if ((pin == 0 && cPin == 0 && sPin == 0) || pin == dir || pin == -dir || cPin == dir || cPin == -dir || sPin == dir || sPin == -dir)
+        {
+            int n = dir;
+            if ((*((byte*)a + from) & SorE) != 0)
+            {
+                while (*(from + n + (byte*)a) == 0)
+                {
+                    playNum = fa(a, SorE, playNum, playTop, from, n, false);
+                    n += dir;
+                }
+                var n2 = *(n + from + (byte*)a);
+                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+                    playNum = fa(a, SorE, playNum, playTop, from, n, false);
+            }
+        }
+        return playNum;
+    }
+
+    /// <summary>
     /// Single-step generator for one offset, with the same pin filter as the sliders.
     /// </summary>
     internal static unsafe int fe(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int diff, int pin, int cPin, int sPin, bool promote)
@@ -337,6 +367,32 @@ internal partial class Module1
     }
 
     /// <summary>
+    /// Offsets by piece kind (index 1-7): a crossed pawn's sideways steps, the advisor's, the
+    /// elephant's and the horse's, then the four directions of cannon, rook and king.
+    /// </summary>
+    internal static readonly int[][] fg = { null, new[] { -1, 1 }, new[] { -15, 15, -17, 17 }, new[] { -30, 30, -34, 34 }, new[] { -14, 14, -18, 18, -31, 31, -33, 33 }, new[] { -1, 1, -16, 16 }, new[] { -1, 1, -16, 16 }, new[] { -1, 1, -16, 16 } };
+
+    /// <summary>
+    /// Whether the piece on from may step by diff as its kind allows: advisor and king only into
+    /// the palace (columns 6-8 of rows 2-4 and 9-11), the elephant only over an empty eye
+    /// (from + diff/2) and onto its own side (red rows 7-11, green rows 2-6).
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool fh(XiangqiCpp.Position* a, int SorE, int from, int diff)
+    {
+        var n = from + diff;
+        switch (*(from + (byte*)a) & 7)
+        {
+            case 2:
+            case 7:
+                return n % 16 >= 6 && n % 16 <= 8 && (n / 16 <= 4 || n / 16 >= 9);
+            case 3:
+                return *(from + diff / 2 + (byte*)a) == 0 && (SorE == 16 ? n / 16 >= 7 : n / 16 <= 6);
+        }
+        return true;
+    }
+
+    /// <summary>
     /// Leaping moves with a blocking square: -14 and 18 need from+1 empty, 33 and 31 need from+16
     /// empty, 14 and -18 need from-1 empty, -33 and -31 need from-16 empty. Any pin at all
     /// suppresses every such move.
@@ -361,6 +417,33 @@ internal partial class Module1
                     if (diff == -33) playNum = fa(a, SorE, playNum, playTop, from, -33, false);
                     else if (diff == -31) playNum = fa(a, SorE, playNum, playTop, from, -31, false);
             }
+        }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Every move of SorE's pieces, with no pins, written from playTop on; returns the count. A
+    /// pawn steps forward and, once crossed, sideways; advisor, elephant and king step as fh
+    /// allows; the horse leaps through fi, the cannon through fb and the rook through fd.
+    /// </summary>
+    internal static unsafe int fj(XiangqiCpp.Position* a, int SorE, XiangqiCpp.Play* playTop)
+    {
+        int playNum = 0;
+        for (int from = 0; from < 256; from++)
+        {
+            byte f = *(from + (byte*)a);
+            if ((f & SorE) == 0)
+                continue;
+            int kind = f & 7;
+            if (kind == 1)
+                playNum = fe(a, SorE, playNum, playTop, from, SorE == 16 ? -16 : 16, 0, 0, 0, false);
+            if (kind == 1 && (f & 8) == 0)
+                continue;
+            foreach (var diff in fg[kind])
+                if (kind == 4) playNum = fi(a, SorE, playNum, playTop, from, diff, 0, 0, 0, false);
+                else if (kind == 5) playNum = fb(a, SorE, playNum, playTop, from, diff, 0, 0, 0, false);
+                else if (kind == 6) playNum = fd(a, SorE, playNum, playTop, from, diff, 0, 0, 0, false);
+                else if (fh(a, SorE, from, diff)) playNum = ff(a, SorE, playNum, playTop, from, diff, 0, 0, 0, false);
         }
         return playNum;
     }
@@ -405,6 +488,30 @@ internal partial class Module1
                 if ((n2 & SorE) == 0 && (n2 & 0x40) == 0 && n2 != 0)
                     if (pin == 0 && cPin == 0 && sPin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
                     else if (cPin == dir && pin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
+            }
+        }
+        return playNum;
+    }
+
+    /// <summary>
+    /// Targeted form of fd: the rook's quiet moves and its capture, each through fr, so only the
+    /// one landing on to is recorded.
+    /// </summary>
+    internal static unsafe int ft(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int to, int dir, int pin, int cPin, int sPin, bool promote)
+    {
+        if ((pin == 0 && cPin == 0 && sPin == 0) || pin == dir || pin == -dir || cPin == dir || cPin == -dir || sPin == dir || sPin == -dir)
+        {
+            int n = dir;
+            if ((*((byte*)a + from) & SorE) != 0)
+            {
+                while (*(from + n + (byte*)a) == 0)
+                {
+                    playNum = fr(a, SorE, playNum, playTop, from, to, n);
+                    n += dir;
+                }
+                var n2 = *(n + from + (byte*)a);
+                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+                    playNum = fr(a, SorE, playNum, playTop, from, to, n);
             }
         }
         return playNum;
@@ -492,6 +599,29 @@ internal partial class Module1
     }
 
     /// <summary>
+    /// The moves of SorE's piece on from that land on to, by the rules of fj, through fu, fv, fx,
+    /// fs and ft; returns how many records it wrote from playTop on (0 when the move is not one).
+    /// </summary>
+    internal static unsafe int fy(XiangqiCpp.Position* a, int SorE, XiangqiCpp.Play* playTop, int from, int to)
+    {
+        int playNum = 0;
+        byte f = *(from + (byte*)a);
+        if ((f & SorE) == 0)
+            return 0;
+        int kind = f & 7;
+        if (kind == 1)
+            playNum = fu(a, SorE, playNum, playTop, from, to, SorE == 16 ? -16 : 16, 0, 0, 0, false);
+        if (kind == 1 && (f & 8) == 0)
+            return playNum;
+        foreach (var diff in fg[kind])
+            if (kind == 4) playNum = fx(a, SorE, playNum, playTop, from, to, diff, 0, 0, 0, false);
+            else if (kind == 5) playNum = fs(a, SorE, playNum, playTop, from, to, diff, 0, 0, 0, false);
+            else if (kind == 6) playNum = ft(a, SorE, playNum, playTop, from, to, diff, 0, 0, 0, false);
+            else if (fh(a, SorE, from, diff)) playNum = fv(a, SorE, playNum, playTop, from, to, diff, 0, 0, 0, false);
+        return playNum;
+    }
+
+    /// <summary>
     /// Larger of the row and column distances on a 16-wide grid. Example: 52 and 87 sit in rows 3
     /// and 5 and columns 4 and 7, giving max(2, 3) = 3.
     /// </summary>
@@ -533,6 +663,107 @@ internal partial class Module1
             *(int*)((byte*)a + 8716) += (int)Math.Pow(2, 11 - ga(*(int*)((byte*)a + 8708), pos));
     }
 
+    /// <summary>
+    /// Clears both sides' counts: each nonzero one is set to 0 and its gd bonus taken back by ge.
+    /// </summary>
+    internal static unsafe void gf(XiangqiCpp.Position* a)
+    {
+        for (int pos = 0; pos < 256; pos++)
+        {
+            if (*((int*)a + 128 + pos) != 0)
+            {
+                *((int*)a + 128 + pos) = 0;
+                ge(a, 16, pos);
+            }
+            if (*((int*)a + 384 + pos) != 0)
+            {
+                *((int*)a + 384 + pos) = 0;
+                ge(a, 32, pos);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Counts, for both sides, how many of their moves land on each square, adding the gd bonus
+    /// the first time a square is counted.
+    /// </summary>
+    internal static unsafe void gg(XiangqiCpp.Position* a)
+    {
+        var playTop = stackalloc XiangqiCpp.Play[256];
+        for (int SorE = 16; SorE <= 32; SorE += 16)
+        {
+            int playNum = fj(a, SorE, playTop);
+            for (int i = 0; i < playNum; i++)
+            {
+                int to = *((byte*)(playTop + i) + 1);
+                gd(a, SorE, to);
+                (*((int*)a + (SorE == 16 ? 128 : 384) + to))++;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Makes the move m on a: the piece K stands on t, f is emptied, a king's square follows the
+    /// king, the total (seen from red) gains the captured piece's value and a crossing pawn's gain,
+    /// and the counts are rebuilt. Returns false when the mover's king is then attacked or faces
+    /// the other king on an open file; a is changed either way.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool gh(XiangqiCpp.Position* a, XiangqiCpp.Play* m)
+    {
+        gf(a);
+        int f = *(byte*)m, t = *((byte*)m + 1);
+        byte k = *((byte*)m + 2), c = *((byte*)m + 3), K = *((byte*)m + 5);
+        bool red = (k & 16) != 0;
+        *(f + (byte*)a) = 0;
+        *(t + (byte*)a) = K;
+        if ((K & 7) == 7)
+            *(int*)((byte*)a + (red ? 8708 : 8712)) = t;
+        var gain = gj[c & 15] + gj[K & 15] - gj[k & 15];
+        *(int*)((byte*)a + 8716) += red ? gain : -gain;
+        gg(a);
+        int own = *(int*)((byte*)a + (red ? 8708 : 8712));
+        int other = *(int*)((byte*)a + (red ? 8712 : 8708));
+        if (*((int*)a + (red ? 384 : 128) + own) != 0)
+            return false;
+        return own % 16 != other % 16 || es(a, own, own < other ? 16 : -16) != other;
+    }
+
+    /// <summary>
+    /// Sets up the starting position: walls around rows 2-11 and columns 3-11, green's pieces on
+    /// rows 2-5 and red's on rows 8-11, the kings' squares, a total of 0, and the counts.
+    /// </summary>
+    internal static unsafe void gi(XiangqiCpp.Position* a)
+    {
+        var rank = stackalloc byte[] { 6, 4, 3, 2, 7, 2, 3, 4, 6 };
+        for (int i = 0; i < 8720; i++)
+            *(i + (byte*)a) = 0;
+        for (int pos = 0; pos < 256; pos++)
+            if (pos / 16 < 2 || pos / 16 > 11 || pos % 16 < 3 || pos % 16 > 11)
+                *(pos + (byte*)a) = 0x40;
+        for (int col = 0; col < 9; col++)
+        {
+            *(2 * 16 + 3 + col + (byte*)a) = (byte)(32 | rank[col]);
+            *(11 * 16 + 3 + col + (byte*)a) = (byte)(16 | rank[col]);
+            if (col % 2 == 0)
+            {
+                *(5 * 16 + 3 + col + (byte*)a) = 33;
+                *(8 * 16 + 3 + col + (byte*)a) = 17;
+            }
+        }
+        *(4 * 16 + 4 + (byte*)a) = *(4 * 16 + 10 + (byte*)a) = 37;
+        *(9 * 16 + 4 + (byte*)a) = *(9 * 16 + 10 + (byte*)a) = 21;
+        *(int*)((byte*)a + 8708) = 11 * 16 + 7;
+        *(int*)((byte*)a + 8712) = 2 * 16 + 7;
+        gg(a);
+    }
+
+    /// <summary>
+    /// Piece values by the low four bits of a piece byte: pawn 10000, advisor and elephant 20000,
+    /// horse 40000, cannon 45000, rook 90000, crossed pawn (9) 20000; the king and empty count 0.
+    /// </summary>
+    internal static readonly int[] gj = { 0, 10000, 20000, 20000, 40000, 45000, 90000, 0, 0, 20000 };
+
     internal static unsafe ulong gk(XiangqiCpp.Standard* a, ulong A_0)
     {
         return A_0 & 0x3FFF;
@@ -551,6 +782,53 @@ internal partial class Module1
     {
         // Returns the stored total as seen by the side to move: as is for 16, negated otherwise.
         return SorE == 16 ? *(int*)((byte*)p + 8716) : -*(int*)((byte*)p + 8716);
+    }
+
+    /// <summary>
+    /// Negamax with alpha-beta: the score of p for SorE searched depth plies deep, gs at depth 0.
+    /// A side with no legal move has lost: -9000000, lower the more depth is left.
+    /// </summary>
+    internal static unsafe int gt(XiangqiCpp.Think* a, XiangqiCpp.Position* p, int SorE, int depth, int alpha, int beta)
+    {
+        if (depth == 0)
+            return gs(a, SorE, p);
+        var playTop = stackalloc XiangqiCpp.Play[256];
+        int playNum = fj(p, SorE, playTop);
+        bool legal = false;
+        XiangqiCpp.Position next;
+        for (int i = 0; i < playNum && alpha < beta; i++)
+        {
+            next = *p;
+            if (!gh(&next, playTop + i))
+                continue;
+            legal = true;
+            alpha = eo(alpha, -gt(a, &next, 48 - SorE, depth - 1, -beta, -alpha));
+        }
+        return legal ? alpha : -9000000 - depth;
+    }
+
+    /// <summary>
+    /// Searches SorE's legal moves on p depth plies deep and keeps the best one, with its score as
+    /// v, in a's Play; it stays empty (ep) when SorE has no legal move.
+    /// </summary>
+    internal static unsafe void gu(XiangqiCpp.Think* a, XiangqiCpp.Position* p, int SorE, int depth)
+    {
+        var best = eq((XiangqiCpp.Play*)a, 0);
+        var playTop = stackalloc XiangqiCpp.Play[256];
+        int playNum = fj(p, SorE, playTop);
+        XiangqiCpp.Position next;
+        for (int i = 0; i < playNum; i++)
+        {
+            next = *p;
+            if (!gh(&next, playTop + i))
+                continue;
+            var v = -gt(a, &next, 48 - SorE, depth - 1, -9999999, -*(int*)((byte*)best + 8));
+            if (v > *(int*)((byte*)best + 8))
+            {
+                *best = playTop[i];
+                *(int*)((byte*)best + 8) = v;
+            }
+        }
     }
 
     internal static unsafe XiangqiCpp.BUCKET* ha(XiangqiCpp.BUCKET* a)
