@@ -460,9 +460,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Targeted form of fb: quiet moves are recorded only for the square equal to to. The jump
-    /// capture after the screen is not checked against to, and with only cPin set it needs cPin
-    /// equal to dir, not -dir as in fb.
+    /// Targeted form of fb: quiet moves and the jump capture after the screen are recorded only
+    /// for the square equal to to. With only cPin set the capture needs cPin equal to dir, not
+    /// -dir as in fb.
     /// </summary>
     internal static unsafe int fs(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int to, int dir, int pin, int cPin, int sPin, bool promote)
     {
@@ -486,8 +486,8 @@ internal partial class Module1
                 if (*(n + from + (byte*)a) == 0) { do n += dir; while (*(from + n + (byte*)a) == 0); }
                 var n2 = *(n + from + (byte*)a);
                 if ((n2 & SorE) == 0 && (n2 & 0x40) == 0 && n2 != 0)
-                    if (pin == 0 && cPin == 0 && sPin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
-                    else if (cPin == dir && pin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
+                    if (pin == 0 && cPin == 0 && sPin == 0) playNum = fr(a, SorE, playNum, playTop, from, to, n);
+                    else if (cPin == dir && pin == 0) playNum = fr(a, SorE, playNum, playTop, from, to, n);
             }
         }
         return playNum;
@@ -518,8 +518,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Targeted form of fe. Here the record with the flag false is always added, also after a
-    /// flagged record was added, so a qualifying step yields two records.
+    /// Targeted form of fe: as there, a step into the river row is recorded once, with the flag
+    /// true, and every other step once with it false.
     /// </summary>
     internal static unsafe int fu(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int to, int diff, int pin, int cPin, int sPin, bool promote)
     {
@@ -537,7 +537,7 @@ internal partial class Module1
                             byte f2 = *(from + (byte*)a);
                             if (f2 == 17 && n2 == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
                             else if (f2 == 33 && n2 == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
-                            playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+                            else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
                         }
                     }
                     else
@@ -545,7 +545,7 @@ internal partial class Module1
                         byte f = *(from + (byte*)a);
                         if (f == 17 && n2 == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
                         else if (f == 33 && n2 == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
-                        playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+                        else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
                     }
             }
         }
