@@ -97,28 +97,123 @@ namespace XiangqiCpp
         private int SELForENEMY;
 
 
-        private void 先手赤SToolStripMenuItem_Click(object sender, EventArgs e)
+        private unsafe void 先手赤SToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            fixed (Position* p = &Module1.dq)
+                Module1.gi(p);
+            Module1.dz = 16;
+            from_x = from_y = to_x = to_y = 0;
+            pictureBox1.Invalidate();
         }
 
         private void 後手綠GToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            先手赤SToolStripMenuItem_Click(sender, e);
+            ComputerMove();
         }
 
         private void 先手赤EToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            SELForENEMY = 16;
+            pictureBox1.Invalidate();
         }
 
         private void 後手綠OToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            SELForENEMY = 32;
+            pictureBox1.Invalidate();
         }
 
-        private void pictureBox1_Paint(object sender, PaintEventArgs e)
+        /// <summary>
+        /// Cell of the 32x32 grid on which board column x and row y are drawn: red at the bottom,
+        /// or turned half round when SELForENEMY puts green there.
+        /// </summary>
+        private Point Cell(int x, int y)
         {
+            return SELForENEMY == 32 ? new Point(11 - x, 11 - y) : new Point(x - 3, y - 2);
         }
 
-        private void pictureBox1_MouseClick(object sender, MouseEventArgs e)
+        private unsafe void pictureBox1_Paint(object sender, PaintEventArgs e)
         {
+            Image[] red = { Image01, Image02, Image03, Image04, Image05, Image06, Image07 };
+            Image[] green = { Image11, Image12, Image13, Image14, Image15, Image16, Image17 };
+            fixed (Position* p = &Module1.dq)
+                for (int y = 2; y <= 11; y++)
+                    for (int x = 3; x <= 11; x++)
+                    {
+                        byte piece = *((byte*)p + y * 16 + x);
+                        if (piece == 0)
+                            continue;
+                        var cell = Cell(x, y);
+                        e.Graphics.DrawImage(((piece & 16) != 0 ? red : green)[(piece & 7) - 1], cell.X * 32, cell.Y * 32, 32, 32);
+                    }
+            if (from_x != 0)
+                e.Graphics.DrawImage(ImageGf, Cell(from_x, from_y).X * 32, Cell(from_x, from_y).Y * 32, 32, 32);
+            if (to_x != 0)
+                e.Graphics.DrawImage(ImageGt, Cell(to_x, to_y).X * 32, Cell(to_x, to_y).Y * 32, 32, 32);
+        }
+
+        private unsafe void pictureBox1_MouseClick(object sender, MouseEventArgs e)
+        {
+            if (Module1.dz == 0)
+                return;
+            // Cell turns back into a board square the same way it was drawn.
+            int x = SELForENEMY == 32 ? 11 - e.X / 32 : e.X / 32 + 3;
+            int y = SELForENEMY == 32 ? 11 - e.Y / 32 : e.Y / 32 + 2;
+            bool own;
+            fixed (Position* p = &Module1.dq)
+                own = (*((byte*)p + y * 16 + x) & Module1.dz) != 0;
+            if (from_x == 0 || to_x != 0 || own)
+            {
+                from_x = own ? x : 0;
+                from_y = own ? y : 0;
+                to_x = to_y = 0;
+            }
+            else
+            {
+                to_x = x;
+                to_y = y;
+                var next = Module1.dq;
+                var play = stackalloc Play[8];
+                if (Module1.fy(&next, Module1.dz, play, from_y * 16 + from_x, y * 16 + x) > 0 && Module1.gh(&next, play))
+                {
+                    Module1.dq = next;
+                    Module1.dz = 48 - Module1.dz;
+                    ComputerMove();
+                }
+                else
+                    from_x = from_y = to_x = to_y = 0;
+            }
+            pictureBox1.Invalidate();
+        }
+
+        /// <summary>
+        /// The computer plays dz's move searched 3 plies deep and from/to show it; when the side to
+        /// move then has no legal move, the winner is announced and the game stops (dz 0).
+        /// </summary>
+        private unsafe void ComputerMove()
+        {
+            fixed (Position* p = &Module1.dq)
+            fixed (Think* think = &Module1.ea)
+            {
+                Module1.gu(think, p, Module1.dz, 3);
+                if (!Module1.ep((Play*)think))
+                {
+                    Module1.gh(p, (Play*)think);
+                    Module1.dz = 48 - Module1.dz;
+                    from_x = *(byte*)think % 16;
+                    from_y = *(byte*)think / 16;
+                    to_x = *((byte*)think + 1) % 16;
+                    to_y = *((byte*)think + 1) / 16;
+                    Module1.gu(think, p, Module1.dz, 1);
+                }
+                if (Module1.ep((Play*)think))
+                {
+                    MessageBox.Show(Module1.dz == 16 ? "後手（綠）の勝ち" : "先手（赤）の勝ち");
+                    Module1.dz = 0;
+                }
+            }
+            pictureBox1.Invalidate();
         }
 
         private void 終了XToolStripMenuItem_Click(object sender, EventArgs e)
