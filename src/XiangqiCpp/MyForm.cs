@@ -213,7 +213,6 @@ namespace XiangqiCpp
                     Module1.dz = 0;
                 }
             }
-            pictureBox1.Invalidate();
         }
 
         private void 終了XToolStripMenuItem_Click(object sender, EventArgs e)
