@@ -38,22 +38,22 @@ namespace XiangqiCpp.Tests
                 return *((byte*)p + row * 16 + col);
         }
 
-        private static byte[] Board()
+        // The 256 board bytes of a position; Board() is the game's, StartBoard() gi's.
+        private static byte[] Squares(Position p)
         {
             var board = new byte[256];
             for (int pos = 0; pos < 256; pos++)
-                board[pos] = At(pos % 16, pos / 16);
+                board[pos] = *((byte*)&p + pos);
             return board;
         }
+
+        private static byte[] Board() => Squares(Module1.dq);
 
         private static byte[] StartBoard()
         {
             var p = new Position();
             Module1.gi(&p);
-            var board = new byte[256];
-            for (int pos = 0; pos < 256; pos++)
-                board[pos] = *((byte*)&p + pos);
-            return board;
+            return Squares(p);
         }
 
         [Fact]
