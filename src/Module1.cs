@@ -461,8 +461,8 @@ internal partial class Module1
 
     /// <summary>
     /// Targeted form of fb: quiet moves and the jump capture after the screen are recorded only
-    /// for the square equal to to. With only cPin set the capture needs cPin equal to dir, not
-    /// -dir as in fb.
+    /// for the square equal to to. With only cPin set the capture needs cPin equal to -dir, as in
+    /// fb.
     /// </summary>
     internal static unsafe int fs(XiangqiCpp.Position* a, int SorE, int playNum, XiangqiCpp.Play* playTop, int from, int to, int dir, int pin, int cPin, int sPin, bool promote)
     {
@@ -487,7 +487,7 @@ internal partial class Module1
                 var n2 = *(n + from + (byte*)a);
                 if ((n2 & SorE) == 0 && (n2 & 0x40) == 0 && n2 != 0)
                     if (pin == 0 && cPin == 0 && sPin == 0) playNum = fr(a, SorE, playNum, playTop, from, to, n);
-                    else if (cPin == dir && pin == 0) playNum = fr(a, SorE, playNum, playTop, from, to, n);
+                    else if (cPin == -dir && pin == 0) playNum = fr(a, SorE, playNum, playTop, from, to, n);
             }
         }
         return playNum;

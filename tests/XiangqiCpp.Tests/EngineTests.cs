@@ -144,6 +144,8 @@ namespace XiangqiCpp.Tests
             Assert.Equal(1, Module1.fy(&p, 16, playTop, Sq(7, 3), Sq(7, 8)));
             Assert.Equal(GreenRook, *((byte*)playTop + 3));
             Assert.Equal(1, Module1.fy(&p, 16, playTop, Sq(7, 9), Sq(6, 9)));
+            // With only the check pin set along the ray, the jump capture is allowed for -dir, as fb allows it.
+            Assert.Equal(1, Module1.fs(&p, 16, 0, playTop, Sq(7, 3), Sq(7, 8), 1, 0, -1, 0, false));
         }
 
         [Fact]
