@@ -1364,7 +1364,7 @@ internal partial class Module1
                         }
                         catch (OutOfMemoryException)
                         {
-                            IntPtr hglobal2 = new IntPtr((*(int*)__pexit_list_size << 2) + 8);
+                            IntPtr hglobal2 = new IntPtr((*(int*)__pexit_list_size << 2) + 16);
                             IntPtr ptr4 = new IntPtr(ptr);
                             IntPtr intPtr4 = Marshal.ReAllocHGlobal(ptr4, hglobal2);
                             ptr2 = (delegate*<void>*)((byte*)intPtr4.ToPointer() + ((byte*)ptr2 - (byte*)ptr));
