@@ -6,7 +6,6 @@ using System.Runtime.ConstrainedExecution;
 using Microsoft.VisualC;
 using System.Security;
 using System.Runtime.InteropServices.ComTypes;
-using g;
 using System.Threading;
 using CrtImplementationDetails;
 
@@ -1468,7 +1467,7 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static ModuleHandle jl()
     {
-        return typeof(g.ThisModule).Module.ModuleHandle;
+        return typeof(ThisModule).Module.ModuleHandle;
     }
 
     [SecurityCritical]

@@ -1,4 +1,4 @@
-namespace g
+namespace CrtImplementationDetails
 {
 	/// <summary>
 	/// Marker type whose Module is this assembly's module.
