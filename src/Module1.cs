@@ -932,7 +932,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool hq()
     {
-        return ho() && !dr || hp() && !dy && (int)__scrt_current_native_startup_state == 0;
+        return ho() && !dr || hp() && !dy && __scrt_current_native_startup_state == __scrt_native_startup_state.uninitialized;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -966,22 +966,22 @@ internal partial class Module1
 
     internal static void hw()
     {
-        dx = 0;
+        dx = Progress.NotStarted;
     }
 
     internal static void hx()
     {
-        du = 0;
+        du = Progress.NotStarted;
     }
 
     internal static void hy()
     {
-        dk = 0;
+        dk = Progress.NotStarted;
     }
 
     internal static void hz()
     {
-        dn = 0;
+        dn = Progress.NotStarted;
     }
 
     [SecuritySafeCritical]
@@ -1027,7 +1027,7 @@ internal partial class Module1
         if (dv)
         {
             _cexit();
-            __scrt_current_native_startup_state = (__scrt_native_startup_state)0;
+            __scrt_current_native_startup_state = __scrt_native_startup_state.uninitialized;
             dv = false;
         }
         dy = false;
