@@ -1142,18 +1142,15 @@ internal partial class Module1
     {
         // The first 4 bytes hold a GCHandle stored as a 32-bit int; it, iu and iv all read that
         // slot, and iv zeroes it after freeing.
-        IntPtr intPtr = new IntPtr(*(int*)a);
-        GCHandle gCHandle = (GCHandle)intPtr;
-        return (string)gCHandle.Target;
+        return (string)GCHandle.FromIntPtr(new IntPtr(*(int*)a)).Target;
     }
 
     [DebuggerStepThrough]
     [SecurityCritical]
     internal unsafe static ar* iu(ar* a, string t)
     {
-        IntPtr intPtr = new IntPtr(*(int*)a);
-        GCHandle gCHandle = (GCHandle)intPtr;
-        gCHandle.Target = t;
+        GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(int*)a));
+        handle.Target = t;
         return a;
     }
 
@@ -1161,9 +1158,7 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static void iv(ar* a)
     {
-        IntPtr intPtr = new IntPtr(*(int*)a);
-        GCHandle gCHandle = (GCHandle)intPtr;
-        gCHandle.Free();
+        GCHandle.FromIntPtr(new IntPtr(*(int*)a)).Free();
         *(int*)a = 0;
     }
 
@@ -1171,8 +1166,7 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal unsafe static ar* iw(ar* a)
     {
-        IntPtr intPtr = (IntPtr)GCHandle.Alloc(null);
-        *(int*)a = (int)intPtr.ToPointer();
+        *(int*)a = (int)GCHandle.ToIntPtr(GCHandle.Alloc(null)).ToPointer();
         return a;
     }
 
@@ -1182,8 +1176,7 @@ internal partial class Module1
     {
         if (ek != null)
         {
-            IntPtr intPtr = new IntPtr(ek);
-            return (ValueType)GCHandle.FromIntPtr(intPtr);
+            return GCHandle.FromIntPtr(new IntPtr(ek));
         }
         return null;
     }
