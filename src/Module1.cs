@@ -1332,43 +1332,38 @@ internal partial class Module1
             {
                 try
                 {
-                    delegate*<void>* ptr = (delegate*<void>*)DecodePointer((void*)(*__ponexitbegin_e));
-                    delegate*<void>* ptr2 = (delegate*<void>*)DecodePointer((void*)(*__ponexitend_e));
-                    var num = (int)((byte*)ptr2 - (byte*)ptr);
+                    delegate*<void>* begin = (delegate*<void>*)DecodePointer(*__ponexitbegin_e);
+                    delegate*<void>* end = (delegate*<void>*)DecodePointer(*__ponexitend_e);
+                    var used = (int)((byte*)end - (byte*)begin);
                     // Entries are 4 bytes, so the list is full when the used byte count divided by
                     // 4 reaches size - 1; only then does it grow.
-                    if ((uint)(*(int*)__pexit_list_size) - 1U < (uint)num >> 2)
+                    if (*__pexit_list_size - 1U < (uint)used >> 2)
                     {
                         try
                         {
                             // Growth adds up to 2048 bytes: a size of 32 entries grows from 128 to
                             // 256 bytes, and the entry count rises by min(size, 512).
-                            uint num2 = (uint)((*(int*)__pexit_list_size) << 2);
-                            uint num3 = ((num2 < 2048U) ? num2 : 2048U);
-                            IntPtr hglobal = new IntPtr((int)(num2 + num3));
-                            IntPtr ptr3 = new IntPtr(ptr);
-                            IntPtr intPtr2 = Marshal.ReAllocHGlobal(ptr3, hglobal);
-                            ptr2 = (delegate*<void>*)((byte*)intPtr2.ToPointer() + num);
-                            ptr = (delegate*<void>*)intPtr2.ToPointer();
-                            uint num4 = (uint)(*(int*)__pexit_list_size);
-                            uint num5 = ((num4 < 512U) ? num4 : 512U);
-                            *(int*)__pexit_list_size = (int)(num4 + num5);
+                            uint bytes = *__pexit_list_size << 2;
+                            uint growth = bytes < 2048U ? bytes : 2048U;
+                            IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(bytes + growth)));
+                            end = (delegate*<void>*)((byte*)block.ToPointer() + used);
+                            begin = (delegate*<void>*)block.ToPointer();
+                            uint size = *__pexit_list_size;
+                            *__pexit_list_size = size + (size < 512U ? size : 512U);
                         }
                         catch (OutOfMemoryException)
                         {
-                            IntPtr hglobal2 = new IntPtr((*(int*)__pexit_list_size << 2) + 16);
-                            IntPtr ptr4 = new IntPtr(ptr);
-                            IntPtr intPtr4 = Marshal.ReAllocHGlobal(ptr4, hglobal2);
-                            ptr2 = (delegate*<void>*)((byte*)intPtr4.ToPointer() + ((byte*)ptr2 - (byte*)ptr));
-                            ptr = (delegate*<void>*)intPtr4.ToPointer();
-                            *(int*)__pexit_list_size += 4;
+                            IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size << 2) + 16));
+                            end = (delegate*<void>*)((byte*)block.ToPointer() + ((byte*)end - (byte*)begin));
+                            begin = (delegate*<void>*)block.ToPointer();
+                            *__pexit_list_size += 4;
                         }
                     }
-                    *ptr2 = func;
-                    ptr2++;
+                    *end = func;
+                    end++;
                     registered = func;
-                    (*__ponexitbegin_e) = (delegate*<void>*)EncodePointer((void*)ptr);
-                    (*__ponexitend_e) = (delegate*<void>*)EncodePointer((void*)ptr2);
+                    *__ponexitbegin_e = (delegate*<void>*)EncodePointer(begin);
+                    *__ponexitend_e = (delegate*<void>*)EncodePointer(end);
                 }
                 catch (OutOfMemoryException)
                 {
@@ -1391,17 +1386,16 @@ internal partial class Module1
     [SecurityCritical]
     internal unsafe static int _initatexit_m()
     {
-        int num = 0;
+        int result = 0;
         if (jj())
         {
             // 128 bytes hold the 32 four-byte entries recorded as the starting size.
-            IntPtr hglobal = Marshal.AllocHGlobal(128);
-            ei = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
+            ei = (delegate*<void>*)EncodePointer(Marshal.AllocHGlobal(128).ToPointer());
             em = ei;
             ej = 32U;
-            num = 1;
+            result = 1;
         }
-        return num;
+        return result;
     }
 
     [DebuggerStepThrough]
@@ -1410,8 +1404,7 @@ internal partial class Module1
     {
         if (jj())
         {
-            IntPtr hglobal = Marshal.AllocHGlobal(128);
-            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(hglobal.ToPointer());
+            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(Marshal.AllocHGlobal(128).ToPointer());
             __onexitend_app_domain = __onexitbegin_app_domain;
             __exit_list_size_app_domain = 32U;
         }
@@ -1449,12 +1442,12 @@ internal partial class Module1
     {
         if (__onexitbegin_e == null)
             return;
-        delegate*<void>* ptr = (delegate*<void>*)DecodePointer((void*)__onexitbegin_e);
-        delegate*<void>* ptr2 = (delegate*<void>*)DecodePointer((void*)__onexitend_e);
-        while (--ptr2 >= ptr)
-            if (*ptr2 != null)
-                (*ptr2)();
-        Marshal.FreeHGlobal(new IntPtr(ptr));
+        delegate*<void>* begin = (delegate*<void>*)DecodePointer(__onexitbegin_e);
+        delegate*<void>* end = (delegate*<void>*)DecodePointer(__onexitend_e);
+        while (--end >= begin)
+            if (*end != null)
+                (*end)();
+        Marshal.FreeHGlobal(new IntPtr(begin));
     }
 
     [DebuggerStepThrough]
