@@ -1046,15 +1046,15 @@ internal partial class Module1
     [SecurityCritical]
     [PrePrepareMethod]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    internal static void im(object A_0, EventArgs A_1)
+    internal static void im(object source, EventArgs arguments)
     {
         // The exchange on dm lets only the first caller run the exit callbacks; the one whose
         // decrement brings ds to zero also runs il.
         if (dt != 0 && Interlocked.Exchange(ref dm, 1) == 0)
         {
-            int num = (Interlocked.Decrement(ref ds) == 0) ? 1 : 0;
+            bool last = Interlocked.Decrement(ref ds) == 0;
             ij();
-            if (num != 0)
+            if (last)
             {
                 il();
             }
@@ -1068,9 +1068,9 @@ internal partial class Module1
     {
         try
         {
-            bool num = Interlocked.Decrement(ref ds) == 0;
+            bool last = Interlocked.Decrement(ref ds) == 0;
             ij();
-            if (num)
+            if (last)
             {
                 il();
             }
@@ -1103,9 +1103,9 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal unsafe static void ir(LanguageSupport* a)
     {
-        // The increment sits in a finally block so ds and flag change together even if the thread
-        // is interrupted; the catch blocks undo the count only when flag shows it happened.
-        bool flag = false;
+        // The increment sits in a finally block so ds and counted change together even if the
+        // thread is interrupted; the catch blocks undo the count only when counted is set.
+        bool counted = false;
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
@@ -1115,13 +1115,13 @@ internal partial class Module1
             finally
             {
                 Interlocked.Increment(ref ds);
-                flag = true;
+                counted = true;
             }
             ii(a);
         }
         catch (Exception innerException)
         {
-            if (flag)
+            if (counted)
             {
                 io(a, innerException);
             }
@@ -1129,7 +1129,7 @@ internal partial class Module1
         }
         catch
         {
-            if (flag)
+            if (counted)
             {
                 io(a, null);
             }
