@@ -248,11 +248,11 @@ internal partial class Module1
                 // was occupied, n is still dir and the screen is that square.
                 n += dir;
                 if (*(n + from + (byte*)a) == 0) { do n += dir; while (*(from + n + (byte*)a) == 0); }
-                var n2 = *(n + from + (byte*)a);
+                var target = *(n + from + (byte*)a);
                 // A target must be nonzero, lack the SorE bit and lack the 0x40 bit. With only a
                 // cPin set, the capture is allowed only when cPin equals -dir; any pin value
                 // blocks it.
-                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0 && n2 != 0)
+                if ((target & SorE) == 0 && (target & 0x40) == 0 && target != 0)
                     if (pin == 0 && cPin == 0 && sPin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
                     else if (cPin == -dir && pin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
             }
@@ -278,8 +278,8 @@ internal partial class Module1
                 }
                 n += dir;
                 if (*(n + from + (byte*)a) == 0) { do n += dir; while (*(from + n + (byte*)a) == 0); }
-                var n2 = *(n + from + (byte*)a);
-                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0 && n2 != 0)
+                var target = *(n + from + (byte*)a);
+                if ((target & SorE) == 0 && (target & 0x40) == 0 && target != 0)
                     if (pin == 0 && cPin == 0 && sPin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
                     else if (cPin == -dir && pin == 0) playNum = fa(a, SorE, playNum, playTop, from, n, false);
             }
@@ -303,8 +303,8 @@ internal partial class Module1
                     playNum = fa(a, SorE, playNum, playTop, from, n, false);
                     n += dir;
                 }
-                var n2 = *(n + from + (byte*)a);
-                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+                var target = *(n + from + (byte*)a);
+                if ((target & SorE) == 0 && (target & 0x40) == 0)
                     playNum = fa(a, SorE, playNum, playTop, from, n, false);
             }
         }
@@ -320,27 +320,27 @@ internal partial class Module1
         {
             int n = from + diff;
             // Rows are 16 squares wide, so dividing by 16 gives the target's row.
-            var n2 = n / 16;
-            var n3 = *(n + (byte*)a);
-            if ((n3 & SorE) == 0 && (n3 & 0x40) == 0)
+            var row = n / 16;
+            var target = *(n + (byte*)a);
+            if ((target & SorE) == 0 && (target & 0x40) == 0)
                 if (cPin != 0)
                 {
-                    if (n3 == 0)
+                    if (target == 0)
                     {
-                        byte f2 = *(from + (byte*)a);
+                        byte f = *(from + (byte*)a);
                         // A piece byte of 17 reaching row 6, or 33 reaching row 7, is recorded
                         // with the flag true; every other step is recorded with it false, so each
                         // step yields exactly one record.
-                        if (f2 == 17 && n2 == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
-                        else if (f2 == 33 && n2 == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                        if (f == 17 && row == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                        else if (f == 33 && row == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
                         else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
                     }
                 }
                 else
                 {
                     byte f = *(from + (byte*)a);
-                    if (f == 17 && n2 == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
-                    else if (f == 33 && n2 == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                    if (f == 17 && row == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                    else if (f == 33 && row == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
                     else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
                 }
         }
@@ -354,11 +354,11 @@ internal partial class Module1
     {
         if ((pin == 0 && cPin == 0 && sPin == 0) || pin == diff || pin == -diff || cPin == diff || cPin == -diff || sPin == diff || sPin == -diff)
         {
-            var n2 = *(from + diff + (byte*)a);
-            if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+            var target = *(from + diff + (byte*)a);
+            if ((target & SorE) == 0 && (target & 0x40) == 0)
                 if (cPin != 0)
                 {
-                    if (n2 == 0) playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+                    if (target == 0) playNum = fa(a, SorE, playNum, playTop, from, diff, false);
                 }
                 else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
         }
@@ -400,8 +400,8 @@ internal partial class Module1
     {
         if (pin == 0 && cPin == 0 && sPin == 0)
         {
-            var n2 = *(from + diff + (byte*)a);
-            if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+            var target = *(from + diff + (byte*)a);
+            if ((target & SorE) == 0 && (target & 0x40) == 0)
             {
                 if (*(from + 1 + (byte*)a) == 0)
                     if (diff == -14) playNum = fa(a, SorE, playNum, playTop, from, -14, false);
@@ -483,8 +483,8 @@ internal partial class Module1
                 }
                 n += dir;
                 if (*(n + from + (byte*)a) == 0) { do n += dir; while (*(from + n + (byte*)a) == 0); }
-                var n2 = *(n + from + (byte*)a);
-                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0 && n2 != 0)
+                var target = *(n + from + (byte*)a);
+                if ((target & SorE) == 0 && (target & 0x40) == 0 && target != 0)
                     if (pin == 0 && cPin == 0 && sPin == 0) playNum = fr(a, SorE, playNum, playTop, from, to, n);
                     else if (cPin == -dir && pin == 0) playNum = fr(a, SorE, playNum, playTop, from, to, n);
             }
@@ -508,8 +508,8 @@ internal partial class Module1
                     playNum = fr(a, SorE, playNum, playTop, from, to, n);
                     n += dir;
                 }
-                var n2 = *(n + from + (byte*)a);
-                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+                var target = *(n + from + (byte*)a);
+                if ((target & SorE) == 0 && (target & 0x40) == 0)
                     playNum = fr(a, SorE, playNum, playTop, from, to, n);
             }
         }
@@ -526,24 +526,24 @@ internal partial class Module1
         {
             if (from + diff == to)
             {
-                var n2 = to / 16;
-                var n3 = *(to + (byte*)a);
-                if ((n3 & SorE) == 0 && (n3 & 0x40) == 0)
+                var row = to / 16;
+                var target = *(to + (byte*)a);
+                if ((target & SorE) == 0 && (target & 0x40) == 0)
                     if (cPin != 0)
                     {
-                        if (n3 == 0)
+                        if (target == 0)
                         {
-                            byte f2 = *(from + (byte*)a);
-                            if (f2 == 17 && n2 == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
-                            else if (f2 == 33 && n2 == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                            byte f = *(from + (byte*)a);
+                            if (f == 17 && row == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                            else if (f == 33 && row == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
                             else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
                         }
                     }
                     else
                     {
                         byte f = *(from + (byte*)a);
-                        if (f == 17 && n2 == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
-                        else if (f == 33 && n2 == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                        if (f == 17 && row == 6) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
+                        else if (f == 33 && row == 7) playNum = fa(a, SorE, playNum, playTop, from, diff, true);
                         else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
                     }
             }
@@ -559,11 +559,11 @@ internal partial class Module1
         if ((pin == 0 && cPin == 0 && sPin == 0) || pin == diff || pin == -diff || cPin == diff || cPin == -diff || sPin == diff || sPin == -diff)
             if (from + diff == to)
             {
-                var n2 = *(to + (byte*)a);
-                if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+                var target = *(to + (byte*)a);
+                if ((target & SorE) == 0 && (target & 0x40) == 0)
                     if (cPin != 0)
                     {
-                        if (n2 == 0) playNum = fa(a, SorE, playNum, playTop, from, diff, false);
+                        if (target == 0) playNum = fa(a, SorE, playNum, playTop, from, diff, false);
                     }
                     else playNum = fa(a, SorE, playNum, playTop, from, diff, false);
             }
@@ -577,8 +577,8 @@ internal partial class Module1
     {
         if (pin == 0 && cPin == 0 && sPin == 0 && from + diff == to)
         {
-            var n2 = *(to + (byte*)a);
-            if ((n2 & SorE) == 0 && (n2 & 0x40) == 0)
+            var target = *(to + (byte*)a);
+            if ((target & SorE) == 0 && (target & 0x40) == 0)
             {
                 if (*(from + 1 + (byte*)a) == 0)
                     if (diff == -14) playNum = (from - 14 == to) ? fa(a, SorE, playNum, playTop, from, -14, false) : playNum;
