@@ -763,18 +763,18 @@ internal partial class Module1
     /// </summary>
     internal static readonly int[] gj = { 0, 10000, 20000, 20000, 40000, 45000, 90000, 0, 0, 20000 };
 
-    internal static unsafe ulong gk(XiangqiCpp.Standard* a, ulong A_0)
+    internal static unsafe ulong gk(XiangqiCpp.Standard* a, ulong hash)
     {
-        return A_0 & 0x3FFF;
+        return hash & 0x3FFF;
     }
 
     /// <summary>
     /// Addition binds tighter than &amp;, so this is the next slot with wraparound: 16383 gives 0.
     /// Both helpers keep results in 0..16383.
     /// </summary>
-    internal static unsafe ulong gl(XiangqiCpp.Standard* a, ulong A_0)
+    internal static unsafe ulong gl(XiangqiCpp.Standard* a, ulong slot)
     {
-        return A_0 + 1 & 0x3FFF;
+        return slot + 1 & 0x3FFF;
     }
 
     internal static unsafe int gs(XiangqiCpp.Think* a, int SorE, XiangqiCpp.Position* p)
@@ -894,7 +894,7 @@ internal partial class Module1
     {
         // Builds the Guid field by field from the native layout: a 4-byte value, two 2-byte
         // values, then eight single bytes.
-        return new Guid((uint)(*(int*)guid), *(ushort*)((byte*)guid + 4), *(ushort*)((byte*)guid + 6), *((byte*)guid + 8), *((byte*)guid + 9), *((byte*)guid + 10), *((byte*)guid + 11), *((byte*)guid + 12), *((byte*)guid + 13), *((byte*)guid + 14), *((byte*)guid + 15));
+        return new Guid(*(uint*)guid, *(ushort*)((byte*)guid + 4), *(ushort*)((byte*)guid + 6), *((byte*)guid + 8), *((byte*)guid + 9), *((byte*)guid + 10), *((byte*)guid + 11), *((byte*)guid + 12), *((byte*)guid + 13), *((byte*)guid + 14), *((byte*)guid + 15));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
