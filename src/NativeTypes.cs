@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 #endregion
 
-// Native types that the runtime helpers' signatures name; no job reads their fields.
+// Native types that the runtime helpers' signatures name; nothing reads their fields.
 
 /// <summary>
 /// One 4-byte slot holding a GCHandle stored as an int (see Module1.it, iu, iv and iw).

@@ -28,7 +28,7 @@ namespace XiangqiCpp
     {
     }
 
-    // Declared so that their helpers in Module1 compile; no job reads them.
+    // Declared so that their helpers in Module1 compile; nothing reads them.
     internal struct Standard
     {
     }
