@@ -1354,7 +1354,7 @@ internal partial class Module1
                         catch (OutOfMemoryException)
                         {
                             IntPtr block = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size << 2) + 16));
-                            end = (delegate*<void>*)((byte*)block.ToPointer() + ((byte*)end - (byte*)begin));
+                            end = (delegate*<void>*)((byte*)block.ToPointer() + used);
                             begin = (delegate*<void>*)block.ToPointer();
                             *__pexit_list_size += 4;
                         }
